@@ -2,7 +2,6 @@ using Rhino;
 using Rhino.Commands;
 using Rhino.Geometry;
 using Rhino.DocObjects;
-using Rhino.Collections;
 namespace ImportAlias
 {
   /// <summary>

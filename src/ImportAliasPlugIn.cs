@@ -5,7 +5,6 @@ using Rhino.Commands;
 using Rhino.DocObjects;
 using Rhino.FileIO;
 using Rhino.Geometry;
-using Rhino.Input.Custom;
 using Rhino.PlugIns;
 
 namespace ImportAlias
