@@ -32,6 +32,7 @@ namespace ImportAlias
     protected override bool ReadFile(string filename, int index, RhinoDoc doc, Rhino.FileIO.FileReadOptions options)
     {
       bool success = false;
+      uint firstSerialNumber = RhinoObject.NextRuntimeSerialNumber;
 
       // Every import writes to this same fixed name in the temp folder, so each run overwrites the
       // previous output.
@@ -52,8 +53,7 @@ namespace ImportAlias
       // started.
       if (appOutput == 0)
       {
-        var rc = RhinoDoc.ReadFile(path, options);
-        success = true;
+        success = RhinoDoc.ReadFile(path, options);
 
         File.Delete(path);
       }
@@ -71,20 +71,19 @@ namespace ImportAlias
       objsettings.ObjectTypeFilter = ObjectType.Brep;
       foreach(var obj in doc.Objects.GetObjectList(objsettings))
       {
-        if((obj as BrepObject) != null)
+        if((obj as BrepObject) != null && obj.RuntimeSerialNumber >= firstSerialNumber)
         {
           var brep = (obj as BrepObject).BrepGeometry;
 
           if(brep != null && !brep.IsSurface)
           {
-            foreach (var edge in brep.Edges)
-            {       
-              int edgeId = edge.EdgeIndex;
+            for (int edgeId = 0, edgeCount = brep.Edges.Count; edgeId < edgeCount; edgeId++)
+            {
               // Splits an edge wherever its direction changes by more than 1 degree.
               brep.Edges.SplitKinkyEdge(edgeId, RhinoMath.ToRadians(1.0));
-              brep.Standardize();
-              brep.Compact();
             }
+            brep.Standardize();
+            brep.Compact();
 
             // Split closed faces
             brep.Faces.SplitClosedFaces(2);

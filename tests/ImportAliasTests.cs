@@ -24,9 +24,9 @@ namespace ImportAlias.Tests
       return output.ToString();
     }
 
-    static string Wire(string text)
+    static string Wire(string text, string extension = ".wire")
     {
-      string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".wire");
+      string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + extension);
       File.WriteAllText(path, text);
       return path;
     }
@@ -36,8 +36,9 @@ namespace ImportAlias.Tests
     {
       string a = Wire("layer Wheels\nbrep ccoo 0,45,0 2 0\nbrep o 90\nbrep cxo 30\n");
       string b = Wire("layer Trim\nbrep oc 10,20\n");
-      Assert.Equal(a + ": True\n" + b + ": True\nImportAliasCommand: Success\nlayers: Wheels Trim\n"
-        + "brep oooooo 5\nbrep o 1\nbrep cxo 1\nbrep ooo 3\n", Run(a, b));
+      string m = Wire("brep cc 5\n", ".3dm");
+      Assert.Equal(a + ": True\n" + m + ": True\n" + b + ": True\nImportAliasCommand: Success\nlayers: Wheels Trim\n"
+        + "brep oooooo 5\nbrep o 1\nbrep cxo 1\nbrep cc 1\nbrep ooo 3\n", Run(a, m, b));
       Assert.False(File.Exists(Path.GetTempPath() + "altorh.3dm"));
     }
 

@@ -1,6 +1,6 @@
 // Stand-in for Rhino, the CAD program that hosts the plug-in: the members that src/ calls, and Program,
-// which does Rhino's part: `RhinoCommon.exe PLUGIN.rhp FILE...` opens the first FILE through the plug-in,
-// imports the others, runs its commands and prints the document.
+// which does Rhino's part: `RhinoCommon.exe PLUGIN.rhp FILE...` reads each .3dm FILE itself, opens the first
+// FILE through the plug-in, imports the others, runs its commands and prints the document.
 // A .3dm file here is text, an item a line: `layer NAME`, or `brep FACES EDGE...`, where FACES has a
 // letter a face (c closed, o open, x broken) and each EDGE lists the turns in degrees at its inner points.
 using System;
@@ -25,7 +25,8 @@ namespace Rhino
       var plugIn = (FileImportPlugIn)Activator.CreateInstance(types.First(t => t.IsSubclassOf(typeof(FileImportPlugIn))));
       var commands = types.Where(t => t.IsSubclassOf(typeof(Command))).Select(t => (Command)Activator.CreateInstance(t)).ToList();
       for (int i = 1; i < args.Length; i++)
-        Console.WriteLine(args[i] + ": " + plugIn.Read(args[i], doc, new FileReadOptions { OpenMode = i == 1 }));
+        Console.WriteLine(args[i] + ": " + (args[i].EndsWith(".3dm") ? RhinoDoc.ReadFile(args[i], null)
+          : plugIn.Read(args[i], doc, new FileReadOptions { OpenMode = i == 1 })));
       foreach (var command in commands)
         Console.WriteLine(command.EnglishName + ": " + command.Run(doc));
       Console.WriteLine("layers: " + string.Join(" ", doc.Layers));
@@ -135,7 +136,19 @@ namespace Rhino.DocObjects
     }
   }
 
-  public class BrepObject
+  public class RhinoObject
+  {
+    static uint next;
+
+    public static uint NextRuntimeSerialNumber
+    {
+      get { return next; }
+    }
+
+    public uint RuntimeSerialNumber { get; } = next++;
+  }
+
+  public class BrepObject : RhinoObject
   {
     internal Brep Geometry;
 
@@ -207,15 +220,14 @@ namespace Rhino.Geometry
     }
   }
 
-  public class BrepEdge
-  {
-    public int EdgeIndex { get; internal set; }
-  }
-
-  /// <summary>Walked by index, so edges added during the walk are walked too.</summary>
   public class BrepEdgeList
   {
     internal List<int[]> Turns;
+
+    public int Count
+    {
+      get { return Turns.Count; }
+    }
 
     /// <summary>Each turn sharper than the tolerance leaves the edge and adds a new edge.</summary>
     public bool SplitKinkyEdge(int edgeIndex, double kinkToleranceRadians)
@@ -225,12 +237,6 @@ namespace Rhino.Geometry
       for (int i = Turns[edgeIndex].Length; i < turns.Length; i++)
         Turns.Add(new int[0]);
       return turns.Length > Turns[edgeIndex].Length;
-    }
-
-    public IEnumerator<BrepEdge> GetEnumerator()
-    {
-      for (int i = 0; i < Turns.Count; i++)
-        yield return new BrepEdge { EdgeIndex = i };
     }
   }
 }
