@@ -47,7 +47,7 @@ namespace ImportAlias
       // arguments.
       string sArgument = "\"" + altoAppFunction + "\" \"" + filename + "\" \"" + path + "\"";
 
-      int appOutput = ProcessHelper.RunDS(altoFullPath, sArgument);
+      int appOutput = ProcessHelper.RunAndWait(altoFullPath, sArgument);
 
       // Only exit code 0 counts as success; -1 also comes back when the converter could not be
       // started.

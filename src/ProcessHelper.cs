@@ -11,7 +11,7 @@ namespace ImportAlias
     /// Returns the process exit code, or -1 when the file name is null or empty or when starting or
     /// waiting throws.
     /// </summary>
-    public static int RunDS(string filename, string arguments)
+    public static int RunAndWait(string filename, string arguments)
     {
       if (string.IsNullOrEmpty(filename))
       {
