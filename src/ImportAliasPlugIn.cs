@@ -47,11 +47,11 @@ namespace ImportAlias
       // arguments.
       string sArgument = "\"" + altoAppFunction + "\" \"" + filename + "\" \"" + path + "\"";
 
-      int appOutput = ProcessHelper.RunAndWait(altoFullPath, sArgument);
+      int exitCode = ProcessHelper.RunAndWait(altoFullPath, sArgument);
 
       // Only exit code 0 counts as success; -1 also comes back when the converter could not be
       // started.
-      if (appOutput == 0)
+      if (exitCode == 0)
       {
         success = RhinoDoc.ReadFile(path, options);
 
